@@ -1,0 +1,89 @@
+using System;
+using System.Linq;
+
+namespace SETFONT
+{
+    public class Program
+    {
+        static void Main(string[] args)
+        {
+            // Exactly three arguments go to parsing, so a lone "/help" or "/?" takes the
+            // wrong-arguments path, not this help branch.
+            if (args.Length == 3)
+            {
+                if (args[0] == "/help" || args[0] == "/?")
+                {
+                    renderHelp();
+                    return;
+                }
+
+                findCommand(args);
+            }
+            else
+            {
+                if (args.Length > 0)
+                    renderWrongArgs(string.Join(" ", args));
+                else
+                    renderNoArgs();
+            }
+        }
+
+        private static void findCommand(string[] args)
+        {
+            int fontNameWith = 0;
+            int fontNameHeight = 0;
+            int numInteger = -1;
+
+            // Both sizes must parse as Int32, and any failure prints the error and returns before
+            // the font is touched.
+            if (Int32.TryParse(args[1], out numInteger))
+            { fontNameWith = numInteger; }
+            else
+            {
+                renderWrongArgs(String.Join(" ", args));
+                return;
+            }
+
+            if (Int32.TryParse(args[2], out numInteger))
+            { fontNameHeight = numInteger; }
+            else
+            {
+                renderWrongArgs(String.Join(" ", args));
+                return;
+            }
+
+            // Zero is accepted for either size, as in the usage example "Consolas 0 16".
+            if (fontNameWith < 0 || fontNameHeight < 0)
+            {
+                renderWrongArgs(String.Join(" ", args));
+                return;
+            }
+
+            // The face name is passed unchecked, and longer names are cut inside SetConsoleFont.
+            ConsoleHelper.SetConsoleFont(args[0], fontNameWith, fontNameHeight);
+        }
+
+        private static void renderNoArgs()
+        {
+            Console.Error.WriteLine("No arguments found. Command usage: ");
+            renderHelp();
+        }
+
+        /// <summary>
+        /// The error line goes to stderr, while the usage text after it goes to stdout.
+        /// </summary>
+        private static void renderWrongArgs(string args)
+        {
+            Console.Error.WriteLine("Error: Wrong arguments \"" + args + "\"");
+            Console.WriteLine("Usage: ");
+            renderHelp();
+        }
+
+        private static void renderHelp()
+        {
+            Console.WriteLine("Use this command to set the font of the console");
+            Console.WriteLine("  Usage: " );
+            Console.WriteLine("    setfont Consolas 0 16");
+        }
+    }
+}
