@@ -7,9 +7,7 @@ namespace SETFONT
     {
         static void Main(string[] args)
         {
-            // Exactly three arguments go to parsing, so a lone "/help" or "/?" takes the
-            // wrong-arguments path, not this help branch.
-            if (args.Length == 3)
+            if (args.Length == 3 || args.Length == 1 && (args[0] == "/help" || args[0] == "/?"))
             {
                 if (args[0] == "/help" || args[0] == "/?")
                 {
