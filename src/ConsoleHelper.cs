@@ -61,6 +61,7 @@ namespace SETFONT
                 CONSOLE_FONT_INFO_EX currentFontInfo = new CONSOLE_FONT_INFO_EX();
                 // cbSize must hold the struct size before any console font call.
                 currentFontInfo.cbSize = (uint)Marshal.SizeOf(currentFontInfo);
+                GetCurrentConsoleFontEx(consoleHandle, false, ref currentFontInfo);
 
                 // Set font
                 CONSOLE_FONT_INFO_EX newFontInfo = new CONSOLE_FONT_INFO_EX();
@@ -74,7 +75,6 @@ namespace SETFONT
 
                 // Set font size (height and weight)
                 newFontInfo.dwFontSize = new COORD((short)fontSizeX, (short)fontSizeY);
-                // Weight is read from a struct only sized here, so it is zero.
                 newFontInfo.FontWeight = currentFontInfo.FontWeight;
 
                 // The result is not checked, so a rejected font gives no error.
