@@ -5,7 +5,7 @@ using Xunit;
 
 namespace SETFONT.Tests
 {
-    // Every test that swaps the console stays in this class, so none of them run in parallel.
+    // Every test that swaps the console or sets its font stays in this class, so none of them run in parallel.
     public class ProgramTests
     {
         // The stand-in console's font file (stubs/kernel32.c), one for these tests alone.
