@@ -7,14 +7,14 @@ namespace SETFONT
     {
         static void Main(string[] args)
         {
-            if (args.Length == 3 || args.Length == 1 && (args[0] == "/help" || args[0] == "/?"))
+            if ((args.Length == 1 || args.Length == 3) && (args[0] == "/help" || args[0] == "/?"))
             {
-                if (args[0] == "/help" || args[0] == "/?")
-                {
-                    renderHelp();
-                    return;
-                }
+                renderHelp();
+                return;
+            }
 
+            if (args.Length == 3)
+            {
                 findCommand(args);
             }
             else
