@@ -78,7 +78,7 @@ namespace SETFONT
                 newFontInfo.FontWeight = currentFontInfo.FontWeight;
 
                 // The result is not checked, so a rejected font gives no error.
-                SetCurrentConsoleFontEx(consoleHandle, true, ref newFontInfo);
+                SetCurrentConsoleFontEx(consoleHandle, false, ref newFontInfo);
             }
         }
 
