@@ -52,7 +52,7 @@ namespace SETFONT
         [DllImport("kernel32.dll", SetLastError = true)]
         static extern bool SetCurrentConsoleFontEx(IntPtr consoleOutput, bool maximumWindow, ref CONSOLE_FONT_INFO_EX consoleCurrentFontEx);
 
-        public static unsafe void SetConsoleFont(string fontName, int fontSizeX, int fontSizeY)
+        public static unsafe bool SetConsoleFont(string fontName, int fontSizeX, int fontSizeY)
         {
             IntPtr consoleHandle = ConsoleHelper.GetStdHandle(STD_OUTPUT_HANDLE);
 
@@ -77,9 +77,9 @@ namespace SETFONT
                 newFontInfo.dwFontSize = new COORD((short)fontSizeX, (short)fontSizeY);
                 newFontInfo.FontWeight = currentFontInfo.FontWeight;
 
-                // The result is not checked, so a rejected font gives no error.
-                SetCurrentConsoleFontEx(consoleHandle, false, ref newFontInfo);
+                return SetCurrentConsoleFontEx(consoleHandle, false, ref newFontInfo);
             }
+            return false;
         }
 
         public static string getConsoleFont()

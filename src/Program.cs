@@ -58,7 +58,8 @@ namespace SETFONT
             }
 
             // The face name is passed unchecked, and longer names are cut inside SetConsoleFont.
-            ConsoleHelper.SetConsoleFont(args[0], fontNameWith, fontNameHeight);
+            if (!ConsoleHelper.SetConsoleFont(args[0], fontNameWith, fontNameHeight))
+                Console.Error.WriteLine("Error: Could not set the font \"" + String.Join(" ", args) + "\"");
         }
 
         private static void renderNoArgs()
