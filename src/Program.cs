@@ -28,14 +28,14 @@ namespace SETFONT
 
         private static void findCommand(string[] args)
         {
-            int fontNameWith = 0;
-            int fontNameHeight = 0;
+            int fontWidth = 0;
+            int fontHeight = 0;
             int numInteger = -1;
 
             // Both sizes must parse as Int32, and any failure prints the error and returns before
             // the font is touched.
             if (Int32.TryParse(args[1], out numInteger))
-            { fontNameWith = numInteger; }
+            { fontWidth = numInteger; }
             else
             {
                 renderWrongArgs(String.Join(" ", args));
@@ -43,7 +43,7 @@ namespace SETFONT
             }
 
             if (Int32.TryParse(args[2], out numInteger))
-            { fontNameHeight = numInteger; }
+            { fontHeight = numInteger; }
             else
             {
                 renderWrongArgs(String.Join(" ", args));
@@ -51,14 +51,14 @@ namespace SETFONT
             }
 
             // Zero is accepted for either size, as in the usage example "Consolas 0 16".
-            if (fontNameWith < 0 || fontNameHeight < 0)
+            if (fontWidth < 0 || fontHeight < 0)
             {
                 renderWrongArgs(String.Join(" ", args));
                 return;
             }
 
             // The face name is passed unchecked, and longer names are cut inside SetConsoleFont.
-            if (!ConsoleHelper.SetConsoleFont(args[0], fontNameWith, fontNameHeight))
+            if (!ConsoleHelper.SetConsoleFont(args[0], fontWidth, fontHeight))
                 Console.Error.WriteLine("Error: Could not set the font \"" + String.Join(" ", args) + "\"");
         }
 
