@@ -30,21 +30,16 @@ namespace SETFONT
         {
             int fontWidth = 0;
             int fontHeight = 0;
-            int numInteger = -1;
 
             // Both sizes must parse as Int32, and any failure prints the error and returns before
             // the font is touched.
-            if (Int32.TryParse(args[1], out numInteger))
-            { fontWidth = numInteger; }
-            else
+            if (!Int32.TryParse(args[1], out fontWidth))
             {
                 renderWrongArgs(String.Join(" ", args));
                 return;
             }
 
-            if (Int32.TryParse(args[2], out numInteger))
-            { fontHeight = numInteger; }
-            else
+            if (!Int32.TryParse(args[2], out fontHeight))
             {
                 renderWrongArgs(String.Join(" ", args));
                 return;
